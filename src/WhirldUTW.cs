@@ -40,7 +40,7 @@ public class WhirldUTW
 		GameObject g;
 		foreach(string li in lines){
 	        string[] li2 = li.Split(";"[0]);
-	        if(li2[0] != null){
+	        if(li2[0] != ""){
 	            g = GameObject.Find(li2[0]);
 				Debug.Log(li2[0]);
 				
@@ -53,7 +53,7 @@ public class WhirldUTW
 				
 	            if(g != null && objects[g.name] == null){ objects.Add(g.name, g); }
 				
-				if(li2.Length > 3 && (li2[0] != "msh" && li2[0] != "txt")){
+				if(li2.Length > 3 && (li2[0] != "msh" && li2[0] != "txt" && li2[0] != "ter")){
 					g.transform.localPosition = new Vector3(UnityBuiltins.parseFloat(li2[1].Split(","[0])[0]), UnityBuiltins.parseFloat(li2[1].Split(","[0])[1]), UnityBuiltins.parseFloat(li2[1].Split(","[0])[2]));
 					g.transform.rotation = Quaternion.Euler(UnityBuiltins.parseFloat(li2[2].Split(","[0])[0]), UnityBuiltins.parseFloat(li2[2].Split(","[0])[1]), UnityBuiltins.parseFloat(li2[2].Split(","[0])[2]));
 					g.transform.localScale = new Vector3(UnityBuiltins.parseFloat(li2[3].Split(","[0])[0]), UnityBuiltins.parseFloat(li2[3].Split(","[0])[1]), UnityBuiltins.parseFloat(li2[3].Split(","[0])[2]));
@@ -66,7 +66,7 @@ public class WhirldUTW
 						var mesh = new WWW(url);
 						yield return mesh;
 						
-						mshArr[mshArr.Count-1] = MeshDeserializer.ReadMesh(mesh);
+						mshArr.Add(MeshDeserializer.ReadMesh(mesh));
 					} else {
 						url += ".utm";
 						string meshPath = ResolveMeshPath(url);
@@ -77,7 +77,7 @@ public class WhirldUTW
 						FileStream stream = new FileStream(meshPath, FileMode.Open);
 						using(BinaryReader reader = new BinaryReader(stream))
 				   		{
-				   			mshArr[mshArr.Count-1] = MeshDeserializer.ReadMesh(reader);
+				   			mshArr.Add(MeshDeserializer.ReadMesh(reader));
 				   		}
 				   	}
 				}
@@ -137,16 +137,15 @@ public class WhirldUTW
 					}
 					
 					if(Texts.Contains(li2[5])){ 
-	    				var terText = (Texture2D)Texts[li2[5]];
-						if(terText.GetType() == typeof(Texture2D) && (terText.width == terText.height)){ 
+	    				var terText = Texts[li2[5]] as Texture2D;
+						if(terText?.GetType() == typeof(Texture2D) && (terText.width == terText.height)){ 
 		    				Splatt.SplattTerrain(tld, terText);	// Texture splatt
 	    				}
 	    			}
 	    				
 					// Post terrain calls
-					TerrainCollider tc = new TerrainCollider();
+					TerrainCollider tc = (TerrainCollider)g.AddComponent(typeof(TerrainCollider));
 					tc.terrainData = tld;
-					g.AddComponent(typeof(TerrainCollider));
 					
 					objects[g.name] = g;
 				}
