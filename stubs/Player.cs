@@ -3,16 +3,13 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 
-public class Player
-{
-	public static void Main(string[] args)
-	{
+public class Player {
+	public static void Main(string[] args) {
 		// Scene 0: the loading screen, while level 1 streams in a quarter a frame.
 		GameObject scene0 = new GameObject();
 		Init init = (Init)scene0.AddComponent(typeof(Init));
 		init.txt = (GUIText)scene0.AddComponent(typeof(GUIText));
-		for (int frame = 0; Application.loadedLevel != 1; frame++)
-		{
+		for (int frame = 0; Application.loadedLevel != 1; frame++) {
 			Application.streamProgress = frame / 4f;
 			init.Update();
 			if (Application.loadedLevel != 1) Debug.Log(init.txt.text);

@@ -4,18 +4,14 @@ using System.Collections;
 using System.Globalization;
 using System.Text.RegularExpressions;
 
-namespace UnityScript.Lang
-{
-	public class Array : ArrayList
-	{
+namespace UnityScript.Lang {
+	public class Array : ArrayList {
 		public System.Array ToBuiltin(System.Type type) => ToArray(type);
 	}
 
 	// As in the script language, these read the number at the start of the string.
-	public class UnityBuiltins
-	{
-		public static float parseFloat(string s)
-		{
+	public class UnityBuiltins {
+		public static float parseFloat(string s) {
 			Match m = Regex.Match(s, @"^\s*[-+]?(\d+\.?\d*|\.\d+)([eE][-+]?\d+)?");
 			return m.Success ? float.Parse(m.Value, CultureInfo.InvariantCulture) : float.NaN;
 		}
@@ -24,10 +20,8 @@ namespace UnityScript.Lang
 	}
 }
 
-namespace Boo.Lang.Runtime
-{
-	public class RuntimeServices
-	{
+namespace Boo.Lang.Runtime {
+	public class RuntimeServices {
 		public static string op_Addition(object lhs, object rhs) => "" + lhs + rhs;
 	}
 }

@@ -4,15 +4,12 @@ using UnityEngine;
 using Xunit;
 
 // One class, so that the tests, which share the scene and the current folder, run one at a time.
-public class WorldTests
-{
-	public WorldTests()
-	{
+public class WorldTests {
+	public WorldTests() {
 		Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 	}
 
-	static Whirld Load(string data, WorldFormats format = WorldFormats.UTW)
-	{
+	static Whirld Load(string data, WorldFormats format = WorldFormats.UTW) {
 		Whirld whirld = (Whirld)new GameObject().AddComponent(typeof(Whirld));
 		whirld.world = new GameObject();
 		whirld.data = data;
@@ -23,8 +20,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void LoadingScreenShowsProgressThenLoadsLevel1()
-	{
+	public void LoadingScreenShowsProgressThenLoadsLevel1() {
 		Init init = (Init)new GameObject().AddComponent(typeof(Init));
 		init.txt = new GUIText();
 		Application.streamProgress = 0.456f;
@@ -37,8 +33,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void LoadPlacesObjectsTextsMeshesAndRawTerrain()
-	{
+	public void LoadPlacesObjectsTextsMeshesAndRawTerrain() {
 		Mesh tri = new Mesh { vertices = new[] { new Vector3(1, 2, 3) }, normals = new Vector3[0], uv = new Vector2[0], triangles = new[] { 0 } };
 		MeshSerializer.WriteMeshToFileForWeb(tri, "tri.utm", false);
 		File.WriteAllBytes("hills.raw", new byte[] { 0, 51, 102, 255 });
@@ -57,8 +52,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void LoadSkipsMeshOutsideFolderAndRefusesOtherFormats()
-	{
+	public void LoadSkipsMeshOutsideFolderAndRefusesOtherFormats() {
 		Whirld whirld = Load("msh;../outside\n");
 		Assert.Equal(WorldLoadCode.Success, whirld.status);
 		Assert.Empty(whirld.utw.mshArr);
@@ -66,8 +60,7 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void SaveNestsTheWorldAndWritesMeshesThatLoadReadsBack()
-	{
+	public void SaveNestsTheWorldAndWritesMeshesThatLoadReadsBack() {
 		Whirld whirld = Load("");
 		GameObject tower = (GameObject)Object.Instantiate(Resources.Load("tower"), new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0));
 		tower.transform.parent = whirld.world.transform;
