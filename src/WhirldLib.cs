@@ -33,6 +33,6 @@ public class WhirldLib
 
 	static float Lattice(int x, int y){
 		int h = (x * 374761393 + y * 668265263 + 1013904223) * 1274126177;
-		return ((h ^ h >> 16) & 0xffff) / 65537.0f + 1 / 65537.0f;
+		return (((h ^ h >> 16) & 0xffff) + 1) / 65537.0f;
 	}
 }
