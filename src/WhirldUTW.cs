@@ -51,7 +51,7 @@ public class WhirldUTW
 					}
 				}
 				
-	            if(g != null && objects[g.name] == null){ objects.Add(g.name, g); }
+	            if(g != null && objects[g.name] == null){ objects[g.name] = g; }
 				
 				if(li2.Length > 3 && (li2[0] != "msh" && li2[0] != "txt" && li2[0] != "ter")){
 					g.transform.localPosition = new Vector3(UnityBuiltins.parseFloat(li2[1].Split(","[0])[0]), UnityBuiltins.parseFloat(li2[1].Split(","[0])[1]), UnityBuiltins.parseFloat(li2[1].Split(","[0])[2]));
@@ -120,7 +120,7 @@ public class WhirldUTW
 								hmap[j, i] = (float)(UnityBuiltins.parseInt(sets[7]) / Mathf.Pow(
 									Mathf.Pow(
 										Mathf.Pow(j - curr, 2) + Mathf.Pow(i - curr, 2)
-									, WhirldLib.perlin(i / curr, j / curr) / UnityBuiltins.parseInt(sets[6])), UnityBuiltins.parseInt(sets[7])))
+									, WhirldLib.perlin((float)i / curr, (float)j / curr) / UnityBuiltins.parseInt(sets[6])), UnityBuiltins.parseInt(sets[7])))
 								/ ((float)noise * 1000000.0f);
 							}
 						}
@@ -169,14 +169,14 @@ public class WhirldUTW
 	public void Save(Transform trobj){
 	
 		foreach(Transform tr in (trobj != null ? trobj : whirld.world.transform)){
-			whirld.data +=  "{" + tr.gameObject.name + ";" + tr.localPosition.x + "," + tr.localPosition.y + "," + tr.localPosition.z + ";" + (tr.rotation != Quaternion.identity ? tr.rotation.eulerAngles.x + "," + tr.rotation.eulerAngles.y + "," + tr.rotation.eulerAngles.z : "0") + ";" + (tr.localScale != Vector3.one ? tr.localScale.x + "," + tr.localScale.y + "," + tr.localScale.z : "1");
+			whirld.data += tr.gameObject.name + ";" + tr.localPosition.x + "," + tr.localPosition.y + "," + tr.localPosition.z + ";" + (tr.rotation != Quaternion.identity ? tr.rotation.eulerAngles.x + "," + tr.rotation.eulerAngles.y + "," + tr.rotation.eulerAngles.z : "0,0,0") + ";" + (tr.localScale != Vector3.one ? tr.localScale.x + "," + tr.localScale.y + "," + tr.localScale.z : "1,1,1") + "\n";
 			
 			if(!objects.ContainsKey(tr.gameObject.name)){
 				var isResource = Resources.Load(tr.gameObject.name);
 				if(!isResource){
 					var mshFilter = (MeshFilter)tr.gameObject.GetComponent(typeof(MeshFilter));
 					if (mshFilter){
-						whirld.data = "[msh:" + tr.gameObject.name + ",http://domain.com/" + tr.gameObject.name + ".utm]" + whirld.data;
+						whirld.data = "msh;http://domain.com/" + tr.gameObject.name + ".utm\n" + whirld.data;
 						MeshSerializer.WriteMeshToFileForWeb(mshFilter.mesh, tr.gameObject.name + ".utm", false);
 					}
 
@@ -184,8 +184,6 @@ public class WhirldUTW
 				}
 				objects.Add(tr.gameObject.name, isResource);
 			}
-			
-			whirld.data += "}";
 		}
 		
 		if(trobj == null){

@@ -33,7 +33,7 @@ public class WorldTests {
 	}
 
 	[Fact]
-	public void LoadPlacesObjectsTextsMeshesAndRawTerrain() {
+	public void LoadPlacesObjectsTextsMeshesAndTerrains() {
 		Mesh tri = new Mesh { vertices = new[] { new Vector3(1, 2, 3) }, normals = new Vector3[0], uv = new Vector2[0], triangles = new[] { 0 } };
 		MeshSerializer.WriteMeshToFileForWeb(tri, "tri.utm", false);
 		File.WriteAllBytes("hills.raw", new byte[] { 0, 51, 102, 255 });
@@ -49,6 +49,11 @@ public class WorldTests {
 		TerrainCollider collider = (TerrainCollider)((GameObject)whirld.utw.objects["ter"]).GetComponent(typeof(TerrainCollider));
 		Assert.Equal(new Vector3(8, 4, 8), collider.terrainData.size);
 		Assert.Equal(new float[,] { { 0, 102 / 255f }, { 51 / 255f, 1 } }, collider.terrainData.GetHeights(0, 0, 2, 2));
+		collider.gameObject.name = "";	// so that the next ter line makes a terrain of its own
+
+		collider = (TerrainCollider)((GameObject)Load("ter;;0;1,1,1/5/16/0/waveform/1/1/1;0;x").utw.objects["ter"]).GetComponent(typeof(TerrainCollider));
+		float[,] wave = collider.terrainData.GetHeights(0, 0, 5, 5);
+		Assert.NotEqual(wave[0, 1], wave[1, 0]);	// equally far from the centre, but the noise differs
 	}
 
 	[Fact]
@@ -60,7 +65,7 @@ public class WorldTests {
 	}
 
 	[Fact]
-	public void SaveNestsTheWorldAndWritesMeshesThatLoadReadsBack() {
+	public void SaveWritesWorldLinesAndMeshesThatLoadReadsBack() {
 		Whirld whirld = Load("");
 		GameObject tower = (GameObject)Object.Instantiate(Resources.Load("tower"), new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0));
 		tower.transform.parent = whirld.world.transform;
@@ -70,9 +75,13 @@ public class WorldTests {
 		new GameObject("door").transform.parent = hut.transform;
 
 		whirld.Save();
-		Assert.Equal("[msh:hut,http://domain.com/hut.utm]{tower;1,2,3;0,90,0;1}{hut;0,0,0;0;1{door;0,0,0;0;1}}", whirld.data);
+		Assert.Equal("msh;http://domain.com/hut.utm\ntower;1,2,3;0,90,0;1,1,1\nhut;0,0,0;0,0,0;1,1,1\ndoor;0,0,0;0,0,0;1,1,1\n", whirld.data);
 		Assert.Equal(WorldLoadCode.Success, whirld.status);
 		Assert.Equal("World Saved", whirld.info);
+		whirld.data = whirld.data.Split('\n', 2)[1];	// the mesh line's host is a placeholder
+		IEnumerator reload = whirld.Load();
+		while (reload.MoveNext()) {}
+		Assert.Equal(WorldLoadCode.Success, whirld.status);
 		Mesh made = ((MeshFilter)hut.GetComponent(typeof(MeshFilter))).mesh;
 		Mesh read = (Mesh)Load("msh;hut").utw.mshArr[0];
 		Assert.Equal(made.vertices, read.vertices);
