@@ -1,5 +1,5 @@
-// Stand-ins for the UnityScript runtime (UnityScript.Lang) and Boo's (Boo.Lang.Runtime), which can't be had
-// here: only the members the scripts call.
+// Stand-ins for the UnityScript runtime (UnityScript.Lang), which can't be had here: only the members the
+// scripts call.
 using System.Collections;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -17,11 +17,5 @@ namespace UnityScript.Lang {
 		}
 
 		public static int parseInt(string s) => int.Parse(Regex.Match(s, @"^\s*[-+]?\d+").Value);
-	}
-}
-
-namespace Boo.Lang.Runtime {
-	public class RuntimeServices {
-		public static string op_Addition(object lhs, object rhs) => "" + lhs + rhs;
 	}
 }
