@@ -84,7 +84,6 @@ public class WhirldUTW
 
 	            if(li2[0] == "txt"){	// Again, separate.
 					g = new GameObject();
-					TextMesh t = (TextMesh)g.GetComponent(typeof(TextMesh));
 					Texts[li2[1]] = g;
                 }
 				
@@ -95,7 +94,6 @@ public class WhirldUTW
 						
 					Debug.Log("Terrain Set Start ok");
 					var tld = new TerrainData();
-					tld = new TerrainData();
 					tld.heightmapResolution = UnityBuiltins.parseInt(sets[1]);
 					tld.SetDetailResolution(UnityBuiltins.parseInt(sets[2]), 16);
 					tld.size = WhirldLib.Vector3Match(sets[0]);
@@ -110,18 +108,18 @@ public class WhirldUTW
 						hmap = new float[res,res];
 						for (i = 0; i < res; i+=1) {
 							for (j = 0; j < res; j+=1) {
-								hmap[i, j] = (float)mydat.bytes[(j * (res*1)) + (i * 1)]/255.0f;
+								hmap[i, j] = mydat.bytes[(j * res) + i]/255.0f;
 							}
 						}
 	                    tld.SetHeights(0, 0, hmap);
 					} else if(sets[4] == "waveform") {
 						for (i = 0; i < UnityBuiltins.parseInt(sets[1]); i+=1) {
 							for (j = 0; j < UnityBuiltins.parseInt(sets[1]); j+=1) {
-								hmap[j, i] = (float)(UnityBuiltins.parseInt(sets[7]) / Mathf.Pow(
+								hmap[j, i] = UnityBuiltins.parseInt(sets[7]) / Mathf.Pow(
 									Mathf.Pow(
 										Mathf.Pow(j - curr, 2) + Mathf.Pow(i - curr, 2)
-									, WhirldLib.perlin((float)i / curr, (float)j / curr) / UnityBuiltins.parseInt(sets[6])), UnityBuiltins.parseInt(sets[7])))
-								/ ((float)noise * 1000000.0f);
+									, WhirldLib.perlin((float)i / curr, (float)j / curr) / UnityBuiltins.parseInt(sets[6])), UnityBuiltins.parseInt(sets[7]))
+								/ (noise * 1000000.0f);
 							}
 						}
 						
